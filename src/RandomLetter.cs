@@ -1,0 +1,13 @@
+using System;
+
+static class RandomLetter
+{
+	static Random _random = new Random();
+
+	public static char GetLetter()
+	{
+		// This method returns a random uppercase letter.
+		int num = _random.Next(65, 90);
+		return (char)num;
+	}
+}
