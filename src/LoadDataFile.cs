@@ -137,7 +137,7 @@ public class LoadDataFile
 		
 	 	_LevelRootNode = _xmlDoc.ChildNodes.Item(1);
 
-		string decriptedstring = Codec.Decrypt(_LevelRootNode.InnerText,_Key);
+		string decriptedstring = codec.Decrypt(_LevelRootNode.InnerText,_Key);
 		_LevelRootNode.InnerXml = decriptedstring;
 
 		_LevelDatafile = new XmlDocument();

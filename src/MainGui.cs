@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using System.Linq;
 using System.Text;
@@ -1082,9 +1081,9 @@ public class MainGui : Persistent<MainGui>
         }
         else
         {
-            LevelInfo.GetComponent<Text>().text = "Level " + (_CurrentLevel+1);
+            LevelInfo.GetComponent<Text>().text = "Level " + _CurrentLevel;
             // Fills the bar a tenth for each quiz solved in the current level.
-            ProgressBar.GetComponent<RectTransform>().localScale = new Vector3(0.1f * (_CurrentQuiz % _TotalQuizInALevel), 1, 1);
+            ProgressBar.GetComponent<RectTransform>().localScale = new Vector3(0.1f * ((_CurrentQuiz - 1) % _TotalQuizInALevel), 1, 1);
             Persistent<Transitions>.Instance.HorizontalTransitionForward(Persistent<GameObjects>.Instance.GamePanel);
             _BuildGameScreenWithoutIenum();
             GoogleAnalytics.Client.SendEventHit("HomeScreen", "PlayButtonClicked", "Clicked",1);
@@ -2130,7 +2129,7 @@ public class MainGui : Persistent<MainGui>
 
     public void NextQuizListener(GameObject obj)
     {
-        NextQuiz();
+        ListenerNextBtn_SolvedInfo();
         _ShowAd++;
     }
 

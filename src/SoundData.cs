@@ -1,0 +1,7 @@
+/// <summary>
+/// Indexes of MusicManager's clips.
+/// </summary>
+public enum SoundData
+{
+    PressedKeySound = 1
+}

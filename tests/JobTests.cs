@@ -1,0 +1,328 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>One test a job of the jobs list, run from the start's scene as a player would.</summary>
+public class JobTests : GameTest
+{
+    [Fact]
+    public void Job01_LaunchStoresDefaultsAndShowsTheSavedState()
+    {
+        Assert.Equal("0", TextOf(O.CoinText[0]));
+        Assert.Equal("sound on", SpriteOf(O.MainPanel.transform.FindChild("AudioButton").FindChild("AudioIcon")));
+        Assert.Equal("Vibration on", O.Vibration_txt.GetComponent<Text>().text);
+        Assert.False(O.FreeHintsLikeUsFacebookUsed.activeSelf);
+        Assert.Equal("false", PlayerPrefs.GetString("tutorial"));
+        Assert.True(Logged("ads: show banner"));
+        Assert.Equal(new[] { O.MainPanel }, Transitions.Instance._PanelContainer);
+    }
+
+    [Fact]
+    public void Job02_PlayBuildsTheSavedQuiz()
+    {
+        Do("tap Play");
+        Assert.Equal("LEVEL 1", TextOf(O.LevelIndex_txt));
+        Assert.Equal("1", SpriteOf(O.Poster_img.transform));
+        Assert.Equal(new LoadDataFile().GetLevelQuizText(1, 1).Replace(" ", ""), Answer);
+        string keys = string.Concat(InputKeyboardHandler.Instance.keyboardGO.Select(k => k.nativecharacter));
+        Assert.Equal(16, keys.Length);
+        Assert.All(Answer, c => Assert.True(keys.Count(k => k == c) >= Answer.Count(a => a == c)));
+        Assert.True(O.TutorialPanel.activeSelf);
+    }
+
+    [Fact]
+    public void Job03_KeysFillTheBoxesAndTheRightAnswerSolves()
+    {
+        PlayPastTutorial();
+        var boxes = InputKeyboardHandler.Instance.inputGo;
+        string answer = Answer;
+        Type(answer.Substring(0, 1));
+        Assert.Equal(answer.Substring(0, 1), TextOf(boxes[0].gameObject));
+        Assert.All(boxes, b => Assert.Equal("normal", SpriteOf(b)));
+        Do("tap 14");
+        Assert.Equal("", TextOf(boxes[0].gameObject));
+        Type(new string(answer.Reverse().ToArray()));
+        Assert.All(boxes, b => Assert.Equal("wrong", SpriteOf(b)));
+        Assert.True(Logged("audio: wrong") && Logged("vibrate"));
+        for (int i = 0; i < boxes.Count; i++) Do("tap " + (14 + i));
+        Assert.All(boxes, b => Assert.Equal("", TextOf(b.gameObject)));
+        Type(answer);
+        Do("wait 2");
+        Assert.True(O.solvedInfo_panel.activeSelf);
+        Assert.Equal("+10 ", TextOf(O.SolvedReward_txt));
+        Assert.Equal(160, Coins);
+        Assert.All(boxes, b => Assert.Equal("correct", SpriteOf(b)));
+    }
+
+    [Fact]
+    public void Job04_BothNextButtonsBuildTheFollowingQuiz()
+    {
+        PlayPastTutorial();
+        for (int i = 0; i < 3; i++) SolveAndNext();
+        Assert.Equal("4", SpriteOf(O.Poster_img.transform));
+        Type(Answer);
+        Do("wait 2", "tap SolvedPuzzlNextBtn");
+        Assert.Equal("5", SpriteOf(O.Poster_img.transform));
+        Assert.Equal(new LoadDataFile().GetLevelQuizText(1, 5).Replace(" ", ""), Answer);
+    }
+
+    [Fact]
+    public void Job05_RevealPlacesARightLetterThatComesBackOnReplay()
+    {
+        PlayPastTutorial();
+        Do("tap Reveal", "tap Yes");
+        Assert.Equal(90, Coins);
+        var revealed = InputKeyboardHandler.Instance.inputGo.Single(b => SpriteOf(b) == "revealed");
+        Assert.Equal(revealed.nativecharacter, TextOf(revealed.gameObject));
+        int index = revealed.number;
+        Do("tap Back", "tap Play");
+        var again = InputKeyboardHandler.Instance.inputGo[index];
+        Assert.Equal("revealed", SpriteOf(again));
+        Assert.Equal(again.nativecharacter, TextOf(again.gameObject));
+    }
+
+    [Fact]
+    public void Job06_RemoveHidesTheKeysThatAreNotInTheAnswer()
+    {
+        PlayPastTutorial();
+        Do("tap Remove", "tap Yes");
+        Assert.Equal(50, Coins);
+        var shown = InputKeyboardHandler.Instance.keyboardGO.Where(k => k.gameObject.activeSelf).Select(k => k.nativecharacter[0]).ToList();
+        Assert.All(shown, c => Assert.Contains(c, Answer));
+        Assert.All(Answer, c => Assert.Contains(c, shown));
+    }
+
+    [Fact]
+    public void Job07_SolveFillsTheAnswerAndSolves()
+    {
+        PlayPastTutorial();
+        Do("tap Solve", "tap Yes", "wait 2");
+        Assert.Equal(Answer, string.Concat(InputKeyboardHandler.Instance.inputGo.Select(b => TextOf(b.gameObject))));
+        Assert.True(O.solvedInfo_panel.activeSelf);
+        Assert.Equal(10, Coins);
+    }
+
+    [Fact]
+    public void Job08_LeavingSavesAndYesQuits()
+    {
+        PlayPastTutorial();
+        SolveAndNext();
+        Do("back");
+        Assert.False(O.GamePanel.activeSelf);
+        Do("back");
+        Assert.Equal("Quit", TextOf(O.ConfirmDiaHeader_txt));
+        Do("tap Yes");
+        Assert.True(EngineHost.QuitRequested);
+        Restart();
+        Assert.Equal(160, Coins);
+        Do("tap Play");
+        Assert.Equal("2", SpriteOf(O.Poster_img.transform));
+    }
+
+    [Fact]
+    public void Job08_PauseSaves()
+    {
+        PlayPastTutorial();
+        SolveAndNext();
+        Do("pause");
+        Restart();
+        Assert.Equal(160, Coins);
+        Do("tap Play");
+        Assert.Equal("2", SpriteOf(O.Poster_img.transform));
+    }
+
+    [Fact]
+    public void Job09_Settings()
+    {
+        Do("tap AudioButton");
+        Assert.Equal("sound off", SpriteOf(O.MainPanel.transform.FindChild("AudioButton").FindChild("AudioIcon")));
+        Assert.Equal("false", PlayerPrefs.GetString("sound"));
+        EngineHost.Log.Clear();
+        Do("tap Settings", "tap Vibration_txt");
+        Assert.False(Logged("audio:"));
+        Assert.Equal("Vibration off", TextOf(O.Vibration_txt));
+        Assert.Equal("false", PlayerPrefs.GetString("vibrate"));
+        Do("tap Settings", "tap Credit");
+        Assert.Equal("Credit!!!\n\nZensaLix Team", TextOf(O.MsgUserInfo_txt));
+        Do("tap Ok", "tap Settings", "tap Disclaimer");
+        Assert.StartsWith("All icons and logos", TextOf(O.DiskableTxtMsg));
+        Do("tap Close", "tap Settings", "tap Mail");
+        Assert.True(Logged("open url: mailto:"));
+    }
+
+    [Fact]
+    public void Job10_TutorialPagesAndTheWelcomeGiftOnce()
+    {
+        Do("tap Play", "tap Next", "tap Next");
+        Do("tap TutorialPrevBtn", "tap TutorialPrevBtn");
+        Assert.False(O.TutorialPrevBtn.activeSelf);
+        Do("tap Next", "tap Next", "tap Next", "tap Next");
+        Assert.False(O.TutorialPanel.activeSelf);
+        Assert.Equal(150, Coins);
+        Do("tap Ok", "tap Back", "tap Settings", "tap Tutorial", "tap Next", "tap Next", "tap Next", "tap Next");
+        Assert.False(O.TutorialPanel.activeSelf);
+        Assert.Equal(150, Coins);
+    }
+
+    [Fact]
+    public void Job11_ResetKeepsCoinsTutorialAndRewards()
+    {
+        PlayPastTutorial();
+        SolveAndNext();
+        Do("tap Back", "tap FreeCoins", "tap FreeHintsLikeUsFacebook", "tap Ok", "tap Close");
+        Do("tap Settings", "tap Reset", "tap Yes");
+        Assert.Equal("1", GameData.Instance.GetCurrntLevelState(Salt));
+        Assert.Equal("1", GameData.Instance.GetCurrntSolvedQuiz(Salt));
+        Assert.Equal(160, GameData.Instance.GetScore(Salt));
+        Assert.Equal("true", PlayerPrefs.GetString("tutorial"));
+        Assert.Equal("true", PlayerPrefs.GetString("FBLikeUs"));
+        Do("tap Play");
+        Assert.Equal("1", SpriteOf(O.Poster_img.transform));
+    }
+
+    [Fact]
+    public void Job12_TheShopCreditsOnlyWhatIsPaid()
+    {
+        Do("tap BuyCoins", "tap Pack1", "wait 1");
+        Assert.Equal(0, Coins);
+        Assert.False(O.IAPPanel.activeSelf);
+        Persistent<InAppPurchase>.Instance.AnswerPaidForTest();
+        Do("tap BuyCoins", "tap Pack2", "wait 1");
+        Assert.Equal(1000, Coins);
+        Assert.Equal("Congtatulations\n+ 1000 coins credited.", TextOf(O.MsgUserInfo_txt));
+        Assert.True(Logged("ads: hide banner"));
+        Restart();
+        Assert.Equal(1000, Coins);
+        Assert.False(Logged("ads: show banner"));
+        Do("tap BuyCoins", "back");
+        Assert.Equal("FREE COINS", TextOf(O.ConfirmDiaHeader_txt));
+    }
+
+    [Fact]
+    public void Job13_FreeCoinsOnceAndTheVideoCooldown()
+    {
+        Do("tap FreeCoins", "tap FreeHintsLikeUsFacebook", "tap Ok", "tap FreeHintsLikeUsFacebook");
+        Do("tap FreeHintsFollowUsGPlus", "tap Ok", "tap FreeHintsRateUs", "tap Ok", "tap FreeHintsRateUs", "tap Ok");
+        Assert.Equal(150, Coins);
+        Assert.True(Logged("open url: https://www.facebook.com/") && Logged("open url: https://store.example.com/app"));
+        Do("tap Video");
+        Assert.Equal(210, Coins);
+        Do("tap Ok", "wait 10", "tap Video");
+        Assert.Equal(210, Coins);
+        Assert.Matches("^Next video in 1(09|10) seconds$", TextOf(O.MsgUserInfo_txt));
+        Do("tap Ok", "wait 111", "tap Video");
+        Assert.Equal(270, Coins);
+        Do("pause");
+        Restart();
+        Assert.True(O.FreeHintsLikeUsFacebookUsed.activeSelf && O.FreeHintsFollowUsGPlusUsed.activeSelf && O.FreeHintsRateUsUsed.activeSelf);
+        Assert.False(O.FreeHintsLikeUsFacebook.GetComponent<Button>().enabled);
+    }
+
+    [Fact]
+    public void Job14_OtherGamesAndTheInstallRewardOnce()
+    {
+        Do("tap MoreGames", "tap MoreGamesPack1");
+        Assert.True(Logged("open url: https://store.example.com/developer") && Logged("open url: https://play.google.com/store/apps/details?id="));
+        Do("tap FreeHints");
+        Assert.True(O.InterstitialPanel.activeSelf);
+        Do("tap Download");
+        Assert.True(Logged("native: interstitial shows game 3") && Logged("open url: https://play.google.com/store/apps/details?id=com.zensalix.gte"));
+        Environment.SetEnvironmentVariable("WORDQUIZ_INSTALLED", "com.zensalix.mq");
+        Restart();
+        Assert.Equal(150, Coins);
+        Assert.EndsWith("for downloading\nMovie Quiz", TextOf(O.GameDownloadMsg));
+        Restart();
+        Assert.Equal(150, Coins);
+        Assert.False(O.GameDownloadPanel.activeSelf);
+    }
+
+    [Fact]
+    public void Job15_PosterOpensLargeAndCloses()
+    {
+        PlayPastTutorial();
+        Do("tap Poster_img");
+        Assert.Equal("1", SpriteOf(O.ImageScalePanel.transform.FindChild("Poster")));
+        Do("tap Close");
+        Assert.False(O.ImageScalePanel.activeSelf);
+        Do("tap Poster_img", "back");
+        Assert.False(O.ImageScalePanel.activeSelf);
+        Assert.True(O.GamePanel.activeSelf);
+    }
+
+    [Fact]
+    public void Job16_FpsIsLoggedEveryHalfSecond()
+    {
+        Do("wait 1");
+        Assert.Equal(2, EngineHost.Log.Count(l => l == "FPS-:50.00 FPS"));
+    }
+
+    [Fact]
+    public void Job17_ProgressBarFillsAtFivePercentASecond()
+    {
+        Do("wait 10");
+        Assert.Equal("gui: box 20,40 60x20 empty; box 20,40 30x20 full", EngineHost.Log.Last(l => l.StartsWith("gui:")));
+    }
+
+    [Fact]
+    public void Job18_TheLevelFileToolWritesWhatTheConstructorReadsBack()
+    {
+        string resources = Path.Combine(AppContext.BaseDirectory, "Resources");
+        string home = Environment.GetEnvironmentVariable("HOME");
+        Directory.CreateDirectory(Path.Combine(Dir, "Desktop"));
+        File.WriteAllText(Path.Combine(resources, "job18source.xml"), "<levels><level><quiz>RED FOX</quiz></level></levels>");
+        try
+        {
+            Environment.SetEnvironmentVariable("HOME", Dir);
+            LoadDataFile tool = new LoadDataFile();
+            tool.EncriptFile("job18", "job18source");
+            Assert.DoesNotContain("RED FOX", File.ReadAllText(Path.Combine(Dir, "Desktop", "job18.xml")));
+            File.Copy(Path.Combine(Dir, "Desktop", "job18.xml"), Path.Combine(resources, "job18copy.xml"));
+            typeof(LoadDataFile).GetMethod("DecriptLevelFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool, new object[] { "job18copy" });
+            Assert.Equal("RED FOX", tool.GetLevelQuizText(1, 1));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("HOME", home);
+            File.Delete(Path.Combine(resources, "job18source.xml"));
+            File.Delete(Path.Combine(resources, "job18copy.xml"));
+        }
+    }
+
+    [Fact]
+    public void Job19_KeySizesFollowTheScreenWidth()
+    {
+        new DynamicButtonResize().setKeyBtnwidth();
+        Assert.Equal(60.75f, CustomButton_Data.keybordKeyWidth);
+        Assert.Equal(6.75f, CustomButton_Data.KEY_BUTTON_GAP_X);
+        CustomButton_Data.keybordKeyWidth = 0;
+        new DynamicButtonResize().setInputBtnwidth();
+        Assert.Equal(60.75f, CustomButton_Data.keybordKeyWidth);
+    }
+
+    [Fact]
+    public void Job20_GameDataKeepsValuesWithTheirDefaults()
+    {
+        GameData data = GameData.Instance;
+        data.SetScore(25, Salt);
+        Assert.NotEqual("25", PlayerPrefs.GetString("coinBalance"));
+        Assert.Equal(25, data.GetScore(Salt));
+        data.SetCurrentLevelState("3", Salt);
+        data.SetCurrentSolvedQuiz("7", Salt);
+        Assert.Equal(("3", "7"), (data.GetCurrntLevelState(Salt), data.GetCurrntSolvedQuiz(Salt)));
+        Assert.Equal("____", data.GetUserProgress(2, 5, 4).ToString());
+        Assert.Equal("____", PlayerPrefs.GetString("QuizContent_L2_Q5"));
+        data.SetQuizState(1, new System.Text.StringBuilder("101"), Salt);
+        Assert.Equal("101", data.GetQuizState(1, Salt).ToString());
+        Assert.Equal("000000000000000000000000000000000", data.GetQuizState(2, Salt).ToString());
+        data.SetLevelState(new System.Text.StringBuilder("11"), Salt);
+        Assert.Equal("11", data.GetLevelState(Salt).ToString());
+        Assert.Equal("0", data.GetLevelProgress(4));
+        Assert.Equal("0", data.GetLevelProgressFabricated(4));
+        data.SetLevelProgressFabricated(4, "7");
+        Assert.Equal("7", data.GetLevelProgress(4));
+    }
+}
