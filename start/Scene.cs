@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Scene
 {
-    public GameObject Canvas;
+    GameObject Canvas;
     public GameObjects Objects;
     public MainGui Gui;
     List<Button> numbered = new List<Button>();

@@ -26,6 +26,8 @@ public class JobTests : GameTest
     {
         Do("tap Play");
         Assert.Equal("LEVEL 1", TextOf(O.LevelIndex_txt));
+        Assert.Equal("Level 1", TextOf(Scene.Gui.LevelInfo));
+        Assert.Equal(0f, Scene.Gui.ProgressBar.transform.localScale.x);
         Assert.Equal("1", SpriteOf(O.Poster_img.transform));
         Assert.Equal(new LoadDataFile().GetLevelQuizText(1, 1).Replace(" ", ""), Answer);
         string keys = string.Concat(InputKeyboardHandler.Instance.keyboardGO.Select(k => k.nativecharacter));
