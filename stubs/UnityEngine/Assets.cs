@@ -101,7 +101,7 @@ namespace UnityEngine
     {
         static readonly Stack<(float x, float y, Rect clip)> groups = new Stack<(float, float, Rect)>();
         static readonly List<string> drawn = new List<string>();
-        static string last = "";
+        internal static string last = "";
 
         internal static void BeginFrame()
         {
