@@ -11,5 +11,5 @@ while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null && line.
     Console.WriteLine("> " + line);
     Console.WriteLine(scene.Do(line));
 }
-// The engine writes PlayerPrefs when the app stops.
-PlayerPrefs.Save();
+// A phone pauses the app as the player leaves it (so the game saves), and the engine writes PlayerPrefs.
+EngineHost.Pause();

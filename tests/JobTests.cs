@@ -138,6 +138,27 @@ public class JobTests : GameTest
     }
 
     [Fact]
+    public void Job08_TheStartSavesWhenItStops()
+    {
+        TextReader input = Console.In;
+        TextWriter output = Console.Out;
+        Environment.SetEnvironmentVariable("WORDQUIZ_PREFS", Path.Combine(Dir, "prefs.json"));
+        Console.SetIn(new StringReader("tap Play\ntap Next\ntap Next\ntap Next\ntap Next\ntap Ok\ntap C\ntap A\ntap T\nwait 2\ntap SolvedPuzzleNextCenter\nquit\n"));
+        Console.SetOut(TextWriter.Null);
+        try { typeof(Scene).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }); }
+        finally
+        {
+            Console.SetIn(input);
+            Console.SetOut(output);
+            Environment.SetEnvironmentVariable("WORDQUIZ_PREFS", null);
+        }
+        Restart();
+        Assert.Equal(160, Coins);
+        Do("tap Play");
+        Assert.Equal("2", SpriteOf(O.Poster_img.transform));
+    }
+
+    [Fact]
     public void Job09_Settings()
     {
         Do("tap AudioButton");
