@@ -18,6 +18,7 @@ public static class CustomButton_Data
     //80*109
     public static float keybordKeyWidth = 80f;
     public static float keybordKeyHeight = 109f;
+    public static float inputBtnWidth;
     public static float keybordStartPosY = 170f;
     public static float inputStartPosY = 160f;
     public static float GAPX_AS_PERCENTAGE = 10;
@@ -74,12 +75,11 @@ public class DynamicButtonResize
 
         CustomButton_Data.SAFE_AREA_WIDTH = CustomButton_Data.OUTOFSAFEWIDTHAREA * CustomButton_Data.SCREEN_WIDTH / 100;
 
-        // This uses the same formula and the same target fields as setKeyBtnwidth, so either call
-        // leaves identical values.
-        minDimension = (Screen.width - CustomButton_Data.SAFE_AREA_WIDTH) / CustomButton_Data.MAXCOLUMN_IN_ROW;
+        // The same formula as setKeyBtnwidth, on the input row's columns, gap and width.
+        minDimension = (Screen.width - CustomButton_Data.SAFE_AREA_WIDTH) / CustomButton_Data.INPUT_MAXCOLUMN_IN_ROW;
 
-        CustomButton_Data.KEY_BUTTON_GAP_X = minDimension * CustomButton_Data.GAPX_AS_PERCENTAGE / 100;
-        CustomButton_Data.keybordKeyWidth = minDimension - CustomButton_Data.KEY_BUTTON_GAP_X;
+        CustomButton_Data.INPUT_BUTTON_GAP_X = minDimension * CustomButton_Data.GAPX_AS_PERCENTAGE / 100;
+        CustomButton_Data.inputBtnWidth = minDimension - CustomButton_Data.INPUT_BUTTON_GAP_X;
 
 
     }

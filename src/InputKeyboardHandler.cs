@@ -158,9 +158,9 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     }
 
     public void ChangeColorOfIpToNormal(string str_xmlRevealData) {
-        // The argument is ignored; the length comes from fullword, which after setup holds the
-        // keyboard string.
-        str_xmlRevealData = fullword;
+        // The argument is ignored; the length comes from realword, the answer without spaces and
+        // '#', one letter a box.
+        str_xmlRevealData = realword;
         int intClr = (int)IPBoxState.NormalBox;
         for (int i = 0; i < str_xmlRevealData.Length; i++) {
             inputGo[i].changeTextColor(Color.white);
@@ -383,7 +383,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         }
 
         // From here on, fullword holds the shuffled keyboard string, not the answer.
-        // createkeyBoard slices it into rows, and ChangeColorOfIpToNormal takes its length.
+        // createkeyBoard slices it into rows.
         fullword = string.Join(string.Empty, keyboardchar.ToArray());
 
         // A '#' forces a row break. Only the text after the last '#' is word-wrapped. For example,
@@ -549,6 +549,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
             }
             if (norem) {
                 kp[wrongInkeyboard[i]].setActiveFalse();
+                kp[wrongInkeyboard[i]].connectedClass = null;
             }
             norem = true;
         }
@@ -698,7 +699,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                 marks[keyboardGO[temp[0]].connectedClass.number] = ".";
                 inputGo[ranOffset].connectedClass = keyboardGO[temp[0]];
                 keyboardGO[temp[0]].connectedClass.connectedClass = null;
-                keyboardGO[temp[0]].connectedClass = null;
+                keyboardGO[temp[0]].connectedClass = inputGo[ranOffset];
                 marks[ranOffset] = inputGo[ranOffset].nativecharacter;
                 keyboardGO[temp[0]].changetoinvisible();
                 return ranOffset;
@@ -816,7 +817,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                     marks[g] = ".";
 
                     keyboardGO[temp[0]].setActiveFalse();
-                    keyboardGO[temp[0]].connectedClass = null;
+                    keyboardGO[temp[0]].connectedClass = inputGo[wrongInPosCopy[ranOffset]];
                     marks[wrongInPosCopy[ranOffset]] = ".";
 
                     inputGo[wrongInPosCopy[ranOffset]].connectedClass = keyboardGO[temp[0]];
@@ -904,10 +905,8 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                     inputGo[i].changeTextColor(Color.white);
                     inputGo[i].GetComponentInChildren<Image>().sprite = inputSprites[(int)IPBoxState.WrongBox];//circled red
                 }
-
-                // This runs inside the loop, so vibration and sound fire once per box.
-                AnsWrongTransitions();
             }
+            AnsWrongTransitions();
         } else if (checkSolution() == 2) {
             setInBtnInvisible();
 

@@ -386,7 +386,7 @@ public class MainGui : Persistent<MainGui>
                 {
                     Application.OpenURL("http://www.amazon.com/gp/mas/dl/android?p=com.zensalix.guess.emoji.movie.film.quiz");
                 }
-                GoogleAnalytics.Client.SendEventHit("Engagement", "DownloadGame", "GTE", 1);
+                GoogleAnalytics.Client.SendEventHit("Engagement", "DownloadGame", "GTM", 1);
                 break;
         }
     }
@@ -636,12 +636,12 @@ public class MainGui : Persistent<MainGui>
 
         if (PlayerPrefs.GetString("vibrate") == "false")
         {
-            mbIsVibrationOn = true;
+            mbIsVibrationOn = false;
             Persistent<GameObjects>.Instance.Vibration_txt.gameObject.GetComponentInChildren<Text>().text = "Vibration off";
         }
         else
         {
-            mbIsVibrationOn = false;
+            mbIsVibrationOn = true;
             Persistent<GameObjects>.Instance.Vibration_txt.gameObject.GetComponentInChildren<Text>().text = "Vibration on";
         }
 
@@ -844,7 +844,7 @@ public class MainGui : Persistent<MainGui>
 
     void setQuizSolvedData()
     {
-        Persistent<GameData>.Instance.SetCurrentSolvedQuiz(mSbQuizData.ToString(), _Salt);
+        Persistent<GameData>.Instance.SetCurrentSolvedQuiz(miQuizLastSolved.ToString(), _Salt);
     }
 
     void ResetUserProgressTemp()
@@ -1734,7 +1734,7 @@ public class MainGui : Persistent<MainGui>
                     _KeyBoardBtnInInputBox[k].gameObject.transform.localPosition = InputBoxBtn[j].gameObject.transform.localPosition;
   
                     InputBoxBtn[j].GetComponentInChildren<Text>().text = _Solution[j];
-                    KeyBoardBtn[k].GetComponent<Animation>().Play("ScaleAnimationForward");
+                    _KeyBoardBtnInInputBox[k].GetComponent<Animation>().Play("ScaleAnimationForward");
                     InputBoxBtn[k].GetComponentInChildren<Text>().text = string.Empty;
                     _KeyBoardBtnInInputBox[j] = _KeyBoardBtnInInputBox[k];
                     _KeyBoardBtnInInputBox[k] = _TempGO;

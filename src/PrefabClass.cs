@@ -98,6 +98,7 @@ public class PrefabClass : MonoBehaviour
 	//changes the values of the prefabs.
 	public void changetovisible()
 	{
+		visible = true;
 		gameObject.SetActive (true);
 		gameObject.GetComponentInChildren<Image>().sprite = normalBackgroundSprite;
 		currenttext.text = nativecharacter;
@@ -180,8 +181,8 @@ public class PrefabClass : MonoBehaviour
 	}
 
 	public void changeWidth(RectTransform rectTransform, float width){
-		RectTransform rt = GetComponent<RectTransform> ();
-		rt.SetWidth(CustomButton_Data.keybordKeyWidth);
+		RectTransform rt = rectTransform;
+		rt.SetWidth(width);
 	}
 
 	/// <summary>

@@ -7,7 +7,7 @@ static class RandomLetter
 	public static char GetLetter()
 	{
 		// This method returns a random uppercase letter.
-		int num = _random.Next(65, 90);
+		int num = _random.Next(65, 91);
 		return (char)num;
 	}
 }

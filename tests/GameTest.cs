@@ -41,6 +41,14 @@ public abstract class GameTest : IDisposable
         foreach (char c in letters) Do("tap " + c);
     }
 
+    // Taps the first key that carries the letter, as Reveal and Remove look keys up in that order.
+    protected PrefabClass TapFirstKey(char letter)
+    {
+        PrefabClass key = InputKeyboardHandler.Instance.keyboardGO.First(k => k.nativecharacter == letter.ToString());
+        EngineHost.Tap(key.GetComponent<Button>());
+        return key;
+    }
+
     protected void PlayPastTutorial()
     {
         Do("tap Play", "tap Next", "tap Next", "tap Next", "tap Next", "tap Ok");

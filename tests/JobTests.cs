@@ -34,6 +34,10 @@ public class JobTests : GameTest
         Assert.Equal(16, keys.Length);
         Assert.All(Answer, c => Assert.True(keys.Count(k => k == c) >= Answer.Count(a => a == c)));
         Assert.True(O.TutorialPanel.activeSelf);
+        // The random letters are drawn from the whole alphabet, Z included.
+        var letter = typeof(MainGui).Assembly.GetType("RandomLetter").GetMethod("GetLetter");
+        string drawn = string.Concat(Enumerable.Range(0, 1000).Select(i => letter.Invoke(null, null)));
+        Assert.Equal("ABCDEFGHIJKLMNOPQRSTUVWXYZ", string.Concat(drawn.Distinct().OrderBy(c => c)));
     }
 
     [Fact]
@@ -85,14 +89,26 @@ public class JobTests : GameTest
         var again = InputKeyboardHandler.Instance.inputGo[index];
         Assert.Equal("revealed", SpriteOf(again));
         Assert.Equal(again.nativecharacter, TextOf(again.gameObject));
+        // The key that the last empty box needs sits in a wrong box: Reveal moves it, and it
+        // belongs to the box it now fills.
+        var free = InputKeyboardHandler.Instance.inputGo.Where(b => b != again).ToList();
+        PrefabClass key = TapFirstKey(free[1].nativecharacter[0]);
+        Do("tap Reveal", "tap Yes");
+        Assert.Equal("", TextOf(free[0].gameObject));
+        Assert.Equal(free[1].nativecharacter, TextOf(free[1].gameObject));
+        Assert.Same(free[1], key.connectedClass);
     }
 
     [Fact]
     public void Job06_RemoveHidesTheKeysThatAreNotInTheAnswer()
     {
         PlayPastTutorial();
+        PrefabClass stray = TapFirstKey(InputKeyboardHandler.Instance.keyboardGO.Select(k => k.nativecharacter[0]).First(c => !Answer.Contains(c)));
         Do("tap Remove", "tap Yes");
         Assert.Equal(50, Coins);
+        // The stray key left the box it was in: the box is empty, and the hidden key is free.
+        Assert.Equal("", TextOf(InputKeyboardHandler.Instance.inputGo[0].gameObject));
+        Assert.Null(stray.connectedClass);
         var shown = InputKeyboardHandler.Instance.keyboardGO.Where(k => k.gameObject.activeSelf).Select(k => k.nativecharacter[0]).ToList();
         Assert.All(shown, c => Assert.Contains(c, Answer));
         Assert.All(Answer, c => Assert.Contains(c, shown));
@@ -321,9 +337,10 @@ public class JobTests : GameTest
         new DynamicButtonResize().setKeyBtnwidth();
         Assert.Equal(60.75f, CustomButton_Data.keybordKeyWidth);
         Assert.Equal(6.75f, CustomButton_Data.KEY_BUTTON_GAP_X);
-        CustomButton_Data.keybordKeyWidth = 0;
+        // The answer boxes: 12 a row, with their own gap and width.
         new DynamicButtonResize().setInputBtnwidth();
-        Assert.Equal(60.75f, CustomButton_Data.keybordKeyWidth);
+        Assert.Equal(40.5f, CustomButton_Data.inputBtnWidth);
+        Assert.Equal(4.5f, CustomButton_Data.INPUT_BUTTON_GAP_X);
     }
 
     [Fact]

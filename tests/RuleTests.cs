@@ -138,11 +138,13 @@ public class RuleTests : GameTest
     {
         PlayPastTutorial();
         string answer = Answer;
-        Type(answer.Substring(1) + answer[0]);
+        foreach (char c in answer.Substring(1) + answer[0]) TapFirstKey(c);
         Do("tap Reveal", "tap Yes");
         var boxes = InputKeyboardHandler.Instance.inputGo;
         var revealed = boxes.Single(b => SpriteOf(b) == "revealed");
         Assert.Equal(revealed.nativecharacter, TextOf(revealed.gameObject));
+        // The right key came from another wrong box, and it belongs to this one now.
+        Assert.Same(revealed, revealed.connectedClass.connectedClass);
         Assert.Equal(90, Coins);
     }
 
