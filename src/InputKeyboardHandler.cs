@@ -87,8 +87,6 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         IpContainer = Persistent<GameObjects>.Instance.inputBox;
       
        
-        Vector3 tmp = new Vector3();
-
         CenterX = Screen.width / 2;
         CenterY = Screen.height / 2;
 
@@ -473,8 +471,6 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         int rowsInKeyboard = CustomButton_Data.MAX_KEYBOARD_LENGTH / CustomButton_Data.MAXCOLUMN_IN_ROW;
         int len = CustomButton_Data.MAX_KEYBOARD_LENGTH / rowsInKeyboard;
 
-        GameObject go = null;
-     
         for (int j = 0; j < rowsInKeyboard; j++)
         {
             randomcharlist.Add(fullword.Substring(j * len, len));
@@ -516,40 +512,31 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     /// <returns></returns>
     public bool removeOperation() {
 
-        List<int> wrongInPos = new List<int>();
-        List<int> wrongInkeyboard = new List<int>();
-        wrongInPos = getWrongInPositions();
-        wrongInkeyboard = getwrongKeyboard();
-
-        List<PrefabClass> kp = new List<PrefabClass>();
-        kp = keyboardGO;
+        List<int> wrongInPos = getWrongInPositions();
+        List<int> wrongInkeyboard = getwrongKeyboard();
 
         bool norem = true;
-        int temp = 999;
-        int a = 0;
-        int j = 0;
 
         for (int i = 0; i < wrongInkeyboard.Count; i++) {
             for (int b = 0; b < wrongInPos.Count; b++) {
-                if (kp[wrongInkeyboard[i]].nativecharacter == inputGo[wrongInPos[b]].nativecharacter) {
+                if (keyboardGO[wrongInkeyboard[i]].nativecharacter == inputGo[wrongInPos[b]].nativecharacter) {
                     norem = false;
-                    kp[wrongInkeyboard[i]].changetovisible();
+                    keyboardGO[wrongInkeyboard[i]].changetovisible();
                     inputGo[wrongInPos[b]].changetext(string.Empty);
                     inputGo[wrongInPos[b]].connectedClass = null;
-                    kp[wrongInkeyboard[i]].connectedClass = null;
+                    keyboardGO[wrongInkeyboard[i]].connectedClass = null;
                     marks[wrongInPos[b]] = ".";
                     // Both lists shrink, and i is stepped back so the next key, now shifted to
                     // index i, is not skipped.
                     wrongInkeyboard.RemoveAt(i);
                     wrongInPos.RemoveAt(b);
-                    j = b;
                     i = i - 1;
                     break;
                 }
             }
             if (norem) {
-                kp[wrongInkeyboard[i]].setActiveFalse();
-                kp[wrongInkeyboard[i]].connectedClass = null;
+                keyboardGO[wrongInkeyboard[i]].setActiveFalse();
+                keyboardGO[wrongInkeyboard[i]].connectedClass = null;
             }
             norem = true;
         }
@@ -776,9 +763,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     /// </summary>
     int revealByPassArray(string[] array) {
 
-        int[] temp = new int[2];
-        List<int> wrongInPosCopy = new List<int>();
-        wrongInPosCopy = getWrongInPositions();
+        List<int> wrongInPosCopy = getWrongInPositions();
 
         if (wrongInPosCopy.Count != 0) {
             int ln = wrongInPosCopy.Count;
@@ -787,7 +772,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                 ln--;
             int ranOffset = UnityEngine.Random.Range(0, ln);
 
-            temp = getReferenceBynativeCharofkeyboard(inputGo[wrongInPosCopy[ranOffset]].nativecharacter);
+            int[] temp = getReferenceBynativeCharofkeyboard(inputGo[wrongInPosCopy[ranOffset]].nativecharacter);
             if (temp[0] != 777) {
                 if (temp[1] == 999) {
                     inputGo[wrongInPosCopy[ranOffset]].showText();
@@ -961,9 +946,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
 
     //common functions 
     int getRand_number(List<int> list) {
-        int temp = 0;
-        temp = UnityEngine.Random.Range(0, list.Count);
-        return list[temp];
+        return list[UnityEngine.Random.Range(0, list.Count)];
     }
 
     /// <summary>
@@ -972,11 +955,9 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     /// </summary>
     int cursorposition() {
         int v = 999;
-        bool po = false;
         for (int i = 0; i < marks.Length; i++) {
             if (marks[i] == '.'+"" ) {    
                 v = i;
-                po = true;
                 break;
             }
         }

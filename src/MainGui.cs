@@ -224,8 +224,7 @@ public class MainGui : Persistent<MainGui>
 
     int GetUserCoinsFromDb()
     {
-        int lCoins = Persistent<GameData>.Instance.GetScore(_Salt);
-        _CoinBalance = lCoins;
+        _CoinBalance = Persistent<GameData>.Instance.GetScore(_Salt);
         return _CoinBalance;
     }
 
@@ -542,8 +541,7 @@ public class MainGui : Persistent<MainGui>
         }
         else
         {
-			GameObject lobjGoToRemove = Persistent<Transitions>.Instance.PreviousPanelFromList();
-            VerticleTransitionRev(lobjGoToRemove);
+            VerticleTransitionRev(Persistent<Transitions>.Instance.PreviousPanelFromList());
         }
 
         // Back is allowed again after any path, including the ones that block it during solving.
@@ -833,8 +831,7 @@ public class MainGui : Persistent<MainGui>
 
     string[] GetGameNamesToDownload()
     {
-        string[] strGameToDown = new string[] { "fsa", "gtb", "gte", "pct", "gtm" };
-        return strGameToDown;
+        return new string[] { "fsa", "gtb", "gte", "pct", "gtm" };
     }
 
     void setLevelData()
@@ -2337,12 +2334,9 @@ public class MainGui : Persistent<MainGui>
     /// </summary>
     void _UnlockNextLevel()
     {
-        int loffset = 0;
-        loffset = miQuizLastSolved;
-
         // Once more than a level's worth of quizzes is counted as solved, the player moves to the
         // next level and the solved count starts again at 1.
-        if (loffset > _TotalQuizInALevel) // locking stopped to check if level is complte
+        if (miQuizLastSolved > _TotalQuizInALevel) // locking stopped to check if level is complte
         {
             mbIsLevelCompleted = true;
             // Past the last level, progress is saved and the end-of-game message is shown instead

@@ -181,8 +181,7 @@ public class PrefabClass : MonoBehaviour
 	}
 
 	public void changeWidth(RectTransform rectTransform, float width){
-		RectTransform rt = rectTransform;
-		rt.SetWidth(width);
+		rectTransform.SetWidth(width);
 	}
 
 	/// <summary>
