@@ -172,7 +172,7 @@ public class GameData : Persistent<GameData>
         {
             return;
         }
-        PlayerPrefs.SetString("CurrntLevel", codec.Encrypt(LevelData.ToString(), Salt));
+        PlayerPrefs.SetString("CurrntLevel", codec.Encrypt(LevelData, Salt));
     }
 
     public string GetCurrntLevelState(string Salt)

@@ -341,7 +341,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         // box k.
         xmldefault_reveal = String.Join(string.Empty, xmldefault_reveal.Split(' ', '#'));
        
-        str_param = str_param.ToString().ToUpper();
+        str_param = str_param.ToUpper();
  
         words = str_param;
         // Spaces and '#' are stripped so that letter k of realword lines up with input box k.
@@ -353,7 +353,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
 
         // "." means the slot is free for the next key.
         for (int k = 0; k < marks.Length; k++)
-            marks[k] = '.'.ToString();
+            marks[k] = ".";
 
         // Pads the answer with random letters up to the keyboard size. The loop runs i+1 times, so
         // one letter more than needed is added; e.g. a MAX_KEYBOARD_LENGTH of 16 with a 10-letter
@@ -373,11 +373,11 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         // bound and includes i, so a letter may stay in place and every order is reachable.
         for (int i = 0; i < keyboardchar.Count; i++) {
 
-            string temp = keyboardchar[i].ToString();
+            string temp = keyboardchar[i];
             int Ranoffset = UnityEngine.Random.Range(i, keyboardchar.Count);
 
             keyboardchar[i] = keyboardchar[Ranoffset];
-            keyboardchar[Ranoffset] = temp.ToString();
+            keyboardchar[Ranoffset] = temp;
         }
 
         // From here on, fullword holds the shuffled keyboard string, not the answer.
@@ -956,7 +956,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     int cursorposition() {
         int v = 999;
         for (int i = 0; i < marks.Length; i++) {
-            if (marks[i] == '.'+"" ) {    
+            if (marks[i] == ".") {
                 v = i;
                 break;
             }

@@ -771,7 +771,7 @@ public class MainGui : Persistent<MainGui>
         setQuizSolvedData();
         PlayerPrefs.SetString("date", lStrDate);
         PlayerPrefs.SetString("tutorial", lStrTutorial);
-        mbisTutorialUsed = lStrTutorial == string.Empty || lStrTutorial == "false" ? false : true;
+        mbisTutorialUsed = lStrTutorial != string.Empty && lStrTutorial != "false";
         ResetGameDownload(lStrMoreGame);
         // Runs again to rebuild the defaults that DeleteAll removed.
         _InitializeUserPrefs();
@@ -2110,7 +2110,7 @@ public class MainGui : Persistent<MainGui>
         // so level 3, quiz 4 gives "24".
         if (_CurrentLevel <= 1 || _CurrentQuiz >= _TotalQuizInALevel)
         { lImgPath = (_CurrentLevel * _CurrentQuiz).ToString(); }
-        else { lImgPath = (_CurrentLevel - 1).ToString() + string.Empty + _CurrentQuiz.ToString(); }
+        else { lImgPath = (_CurrentLevel - 1).ToString() + _CurrentQuiz.ToString(); }
         
         return Resources.Load<Sprite>(lImgPath);
     }
@@ -2121,7 +2121,7 @@ public class MainGui : Persistent<MainGui>
         Persistent<Transitions>.Instance.RemovePanelFromList(Persistent<GameObjects>.Instance.ImageScalePanel);
         Persistent<GameObjects>.Instance.ImageScalePanel.GetComponent<Image>().enabled = false;
         Persistent<GameObjects>.Instance.ImageScalePanel.GetComponent<Animation>().Play("PosterAnimationBackward");
-        Persistent<Transitions>.Instance.DeactivatePanel(Persistent<GameObjects>.Instance.ImageScalePanel);;
+        Persistent<Transitions>.Instance.DeactivatePanel(Persistent<GameObjects>.Instance.ImageScalePanel);
     }
 
     public void NextQuizListener(GameObject obj)
@@ -2207,7 +2207,7 @@ public class MainGui : Persistent<MainGui>
     bool IsVidoAdAvailble()
     {
         // A video is available once the cooldown has run out.
-        return mfVideoAdLock <= 0.0f ? true : false;
+        return mfVideoAdLock <= 0.0f;
     }
   
 
@@ -2375,7 +2375,7 @@ public class MainGui : Persistent<MainGui>
         // The keyboard must be created before the saved reveal data is given to it and the input
         // boxes are filled from that data.
         Persistent<InputKeyboardHandler>.Instance.createInputAndKeyboard(mstrSolution);
-        Persistent<InputKeyboardHandler>.Instance.xmldefault_reveal = _strUserData.ToString();
+        Persistent<InputKeyboardHandler>.Instance.xmldefault_reveal = _strUserData;
         Persistent<InputKeyboardHandler>.Instance.inputbox_datainit();
         Persistent<InputKeyboardHandler>.Instance.EnableKeyboard();
     }
@@ -2394,7 +2394,7 @@ public class MainGui : Persistent<MainGui>
         // Same naming rule as GetSpriteForQuiz. These parameters hide the fields of the same name.
         if (_CurrentLevel <= 1 || _CurrentQuiz >= _TotalQuizInALevel)
         { lImgName = (_CurrentLevel * _CurrentQuiz).ToString(); }
-        else { lImgName = (_CurrentLevel - 1).ToString() + string.Empty + _CurrentQuiz.ToString(); }
+        else { lImgName = (_CurrentLevel - 1).ToString() + _CurrentQuiz.ToString(); }
         Persistent<GameObjects>.Instance.Poster_img.GetComponent<Image>().sprite = Resources.Load<Sprite>(lImgName);
     }
     /// <summary>
@@ -2437,7 +2437,7 @@ public class MainGui : Persistent<MainGui>
         // Same image naming rule, for the solved-screen poster.
         if (_CurrentLevel <= 1 || _CurrentQuiz >= _TotalQuizInALevel)
         { lImgName = (_CurrentLevel * _CurrentQuiz).ToString(); }
-        else { lImgName = (_CurrentLevel - 1).ToString() + string.Empty + _CurrentQuiz.ToString(); }
+        else { lImgName = (_CurrentLevel - 1).ToString() + _CurrentQuiz.ToString(); }
 
         Persistent<GameObjects>.Instance.SolvedInfoPostr_img.GetComponent<Image>().sprite
             = GetResourceImg(lImgName);
@@ -2528,7 +2528,7 @@ public class MainGui : Persistent<MainGui>
         objGoCoinToDEstroy.transform.parent = Persistent<GameObjects>.Instance.solvedInfo_panel.transform;
         AddUserCoins(1);
         ShowUserCoinsInUI();
-        objGoCoinToDEstroy.transform.GetComponent<Transform>().localPosition = new Vector3(0, -273f, 0);
+        objGoCoinToDEstroy.transform.localPosition = new Vector3(0, -273f, 0);
         Destroy(objGoCoinToDEstroy, 1);
         yield return new WaitForSeconds(2f);
     }
