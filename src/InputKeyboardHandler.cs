@@ -291,7 +291,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                     tempscrpt.setNormalBackground(inputSprites[3]);
                     tempscrpt.setReferenceInvisibleBackground(inputSprites[4]);
                 } else {
-                    tempscrpt.changeBackGroundSprite(inputSprites[0]);
+                    tempscrpt.changeBackGroundSprite(inputSprites[(int)IPBoxState.NormalBox]);
                 }
 
                 tempscrpt.ChangeTextToCustomColor(new Color32(75, 54, 42, 255));
@@ -333,7 +333,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         list1 = new List<string>();
         randomcharlist = new List<string>();
         // marks is fixed at 30 slots, so answers longer than 30 letters overflow it.
-        WordcharArray = new char[16];
+        WordcharArray = new char[CustomButton_Data.MAX_KEYBOARD_LENGTH];
         randomcharlist = new List<string>();
         marks = new string[30];
 

@@ -1605,7 +1605,7 @@ public class MainGui : Persistent<MainGui>
 
     public void KeyboardButtonListener(GameObject obj)
     {
-        Persistent<MusicManager>.Instance.PlayAudio(1);
+        Persistent<MusicManager>.Instance.PlayAudio((int)SoundData.PressedKeySound);
         if (!_KeyboardActive) return;
         int index;
         // A key's own y position tells where it is. At _InputBoxPosY it sits in the first answer
