@@ -45,10 +45,10 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     private GameObject keyboard;
     private GameObject IpContainer;
     private string realword;
-    private string[] strArr;
-    private string[] strArr2;
+    private string[] hashParts;
+    private string[] lastPartWords;
     private int len;
-    public List<string> list1;
+    public List<string> inputRows;
     public List<string> randomcharlist;
     public List<PrefabClass> inputGo;
     public List<PrefabClass> keyboardGO;
@@ -203,11 +203,11 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
             textureName = CustomButton_Data.INPUT_BUTTON_TEXTURE;
             float startypos = 0;
             // Vertical start depends on the number of answer rows (2, 3, or any other count).
-            if (list1.Count == 2)
+            if (inputRows.Count == 2)
             {
                 startypos = 100f;
             }
-            else if (list1.Count == 3)
+            else if (inputRows.Count == 3)
             {
                 startypos = 120f;
             }
@@ -216,7 +216,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                 startypos = 50f;
             }
 
-            createButtonInRow(list1, inputGo, IpContainer, startypos, CustomButton_Data.INPUT_BUTTON_GAP_Y, CustomButton_Data.INPUT_BUTTON_GAP_X, true);
+            createButtonInRow(inputRows, inputGo, IpContainer, startypos, CustomButton_Data.INPUT_BUTTON_GAP_Y, CustomButton_Data.INPUT_BUTTON_GAP_X, true);
             textureName = CustomButton_Data.KEYBOARD_BUTTON_TEXTURE;
 
             createkeyBoard(keyboardGO, keyboard);
@@ -227,7 +227,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     }
 
     void createButtonInRow(List<string> fullWord_As_List, List<PrefabClass> containerList, GameObject parentas_Go,
-                                     float startY, float gapY, float gapX, bool keyorin) {
+                                     float startY, float gapY, float gapX, bool inputorkey) {
         int strlen = 0;
         for (int i = 0; i < fullWord_As_List.Count; i++) {
             startY -= gapY;
@@ -236,11 +236,11 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
             // Exactly one of the two branches runs for each row.
             if (( strlen % 2) == 0) {    // even
                 startX = getStartX(strlen, true, gapX);                                          //this will make sure the alignment start from the center of screen 
-                 arrangeRow(fullWord_As_List[i], startX, startY, gapX, 0, containerList, keyorin,parentas_Go);    //fill row by row
+                 arrangeRow(fullWord_As_List[i], startX, startY, gapX, 0, containerList, inputorkey,parentas_Go);    //fill row by row
             }
             if((strlen % 2 )!=0) {
                 startX = getStartX(strlen, false, gapX);
-               arrangeRow(fullWord_As_List[i], startX, startY, gapX, 1,containerList,keyorin, parentas_Go);       //odd
+               arrangeRow(fullWord_As_List[i], startX, startY, gapX, 1,containerList,inputorkey, parentas_Go);       //odd
             }
         }
     }
@@ -250,10 +250,10 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     /// gap 10 and width 55: -(5 + 110 + 10) = -125. For odd rows, with len 5: -(110 + 20 + 22.5) =
     /// -152.5.
     /// </summary>
-    float getStartX(int len, bool odd_or_even, float gapx) {
+    float getStartX(int len, bool even, float gapx) {
 
         float temp = 0;
-        if (odd_or_even) { // even
+        if (even) { // even
             temp = -1 * ((gapx / 2) +
                                               ((len / 2) * btnwidth) +
                                               ((((len / 2) - 1) * (gapx))));
@@ -265,7 +265,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         return temp;
     }
 
-    void arrangeRow(string str, float statrt, float startY, float gapx, int flag,List<PrefabClass>containerlist,bool keyorin,GameObject parentas_GO) {
+    void arrangeRow(string str, float start, float startY, float gapx, int flag,List<PrefabClass>containerlist,bool inputorkey,GameObject parentas_GO) {
         GameObject tempgo = null;
 
         for (int i = 0; i < str.Length; i++) {
@@ -282,11 +282,11 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                 }
                 var tempscrpt = tempgo.AddComponent<PrefabClass>();
                 RectTransform trans = tempgo.GetComponent<RectTransform>();
-                tempscrpt.gettextref(tempgo.GetComponentInChildren<Text>());
+                tempscrpt.settextref(tempgo.GetComponentInChildren<Text>());
                 tempscrpt.changetext(string.Empty);
                 tempscrpt.nativecharacter = str[i].ToString();
                 tempscrpt.setnativetextchar(str[i].ToString());
-                if (!keyorin) {
+                if (!inputorkey) {
                     tempgo.GetComponentInChildren<Text>().text = str[i].ToString();
                     tempscrpt.setNormalBackground(inputSprites[3]);
                     tempscrpt.setReferenceInvisibleBackground(inputSprites[4]);
@@ -295,11 +295,11 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
                 }
 
                 tempscrpt.ChangeTextToCustomColor(new Color32(75, 54, 42, 255));
-                tempscrpt.inputorkey = keyorin;
+                tempscrpt.inputorkey = inputorkey;
 
                 // Only input boxes are numbered. The numbering runs across rows and skips spaces,
                 // so it matches the marks index and the stripped answer.
-                if (keyorin) {
+                if (inputorkey) {
                     tempscrpt.number = count;
                     count++;
                 }
@@ -330,7 +330,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         keyboardGO = new List<PrefabClass>();
         inputGo = new List<PrefabClass>();
         unwantedkeys = new List<int>();
-        list1 = new List<string>();
+        inputRows = new List<string>();
         randomcharlist = new List<string>();
         // marks is fixed at 30 slots, so answers longer than 30 letters overflow it.
         WordcharArray = new char[CustomButton_Data.MAX_KEYBOARD_LENGTH];
@@ -387,26 +387,26 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         // A '#' forces a row break. Only the text after the last '#' is word-wrapped. For example,
         // with INPUT_MAXCOLUMN_IN_ROW of 8, "RED FOX CAT" becomes "RED FOX" (7 characters) and
         // "CAT". A single word longer than the limit still stays on one row.
-        strArr = words.Split('#');
-        len = strArr.Length;
+        hashParts = words.Split('#');
+        len = hashParts.Length;
         for (int i = 0; i < len - 1; i++) {
-            list1.Add(strArr[i]);
+            inputRows.Add(hashParts[i]);
         }
-        string lastarr = strArr[len - 1];
-        strArr2 = lastarr.Split(' ');
-        lastarr = strArr2[0];
+        string row = hashParts[len - 1];
+        lastPartWords = row.Split(' ');
+        row = lastPartWords[0];
 
-        for (int i = 1; i < strArr2.Length; i++) {
-            if ((lastarr.Length + strArr2[i].Length + 1) <= CustomButton_Data.INPUT_MAXCOLUMN_IN_ROW) {
-                lastarr = lastarr + " " + strArr2[i];
+        for (int i = 1; i < lastPartWords.Length; i++) {
+            if ((row.Length + lastPartWords[i].Length + 1) <= CustomButton_Data.INPUT_MAXCOLUMN_IN_ROW) {
+                row = row + " " + lastPartWords[i];
             } else {
-                list1.Add(lastarr);
-                lastarr = strArr2[i];
+                inputRows.Add(row);
+                row = lastPartWords[i];
             }
         }
         // Guards against adding an empty row when the text ends in '#' or is empty.
-        if (lastarr != string.Empty) {
-            list1.Add(lastarr);
+        if (row != string.Empty) {
+            inputRows.Add(row);
         }
     }
 
@@ -431,9 +431,9 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         keyboardchar = null;
         unwantedkeys = null;
 
-        if (list1 != null) {
-            list1.Clear();
-            list1 = null;
+        if (inputRows != null) {
+            inputRows.Clear();
+            inputRows = null;
         }
         randomcharlist = null;
         WordcharArray = null;
@@ -441,8 +441,8 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
 
         this.tempstring = this.realword = this.words = null;
         startX = startY = 0f;
-        strArr = null;
-        strArr2 = null;
+        hashParts = null;
+        lastPartWords = null;
         marks = null;
         count = 0;
     }
@@ -795,11 +795,11 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
 
                     keyboardGO[temp[0]].connectedClass.changetext(string.Empty);
                     // The number field of an input box is its index into marks.
-                    int g = keyboardGO[temp[0]].connectedClass.number;
+                    int oldIndex = keyboardGO[temp[0]].connectedClass.number;
 
                     keyboardGO[temp[0]].connectedClass.connectedClass = null;
 
-                    marks[g] = ".";
+                    marks[oldIndex] = ".";
 
                     keyboardGO[temp[0]].setActiveFalse();
                     keyboardGO[temp[0]].connectedClass = inputGo[wrongInPosCopy[ranOffset]];
@@ -1024,7 +1024,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         return go;
 
     }
-    public void DeleteKeyboard() {
+    public void DisableKeyboard() {
         keyboard.SetActive(false);
     }
 

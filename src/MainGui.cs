@@ -2404,7 +2404,7 @@ public class MainGui : Persistent<MainGui>
     void puzzleSolved()
     {
         Persistent<InputKeyboardHandler>.Instance.DeactivateIpBox();
-        Persistent<InputKeyboardHandler>.Instance.DeleteKeyboard();
+        Persistent<InputKeyboardHandler>.Instance.DisableKeyboard();
         DactivatePuzzleSolver();
         // Counts solves since the rate or more-games buttons were last offered.
         // ShowNextorRateUsBtn resets it to 1 after miContinueSolveAfter solves.

@@ -26,7 +26,7 @@ public class PrefabClass : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// Caches the first child Text; methods called before Start runs must use gettextref or
+		// Caches the first child Text; methods called before Start runs must use settextref or
 		// fetch it themselves.
 		currenttext = gameObject.GetComponentInChildren<Text>();
 		SetCurrentTextBestFit ();
@@ -67,7 +67,7 @@ public class PrefabClass : MonoBehaviour
 		gameObject.GetComponentInChildren<Image>().sprite = normalBackgroundSprite;
 	}
 	//sets the text reference.
-	public void gettextref(Text t){
+	public void settextref(Text t){
 		currenttext = t;
 	}
 	//destroys the prefab.

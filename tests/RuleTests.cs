@@ -63,10 +63,10 @@ public class RuleTests : GameTest
     public void AnswerRowsBreakAtHashAndWrapLongText()
     {
         StartAt(4, 10);
-        Assert.Equal(new[] { "TOOTH", "BRUSH" }, InputKeyboardHandler.Instance.list1);
+        Assert.Equal(new[] { "TOOTH", "BRUSH" }, InputKeyboardHandler.Instance.inputRows);
         Do("back");
         StartAt(5, 10);
-        Assert.Equal(new[] { "HOT AIR", "BALLOON" }, InputKeyboardHandler.Instance.list1);
+        Assert.Equal(new[] { "HOT AIR", "BALLOON" }, InputKeyboardHandler.Instance.inputRows);
         Assert.Equal("HOTAIRBALLOON", Answer);
     }
 
