@@ -27,9 +27,9 @@ public class MainGui : Persistent<MainGui>
 
     public GameObject[] InputBoxBtn;
     public List<GameObject> KeyBoardBtn;
-    GameObject _TempGO;
+    GameObject _EmptySlotGO;
 
-    bool[] _InputToBeFilled;
+    bool[] _InputFilled;
     GameObject[] _KeyBoardBtnInInputBox;
     List<string> _Solution;
     List<string> _FirstRow;
@@ -127,10 +127,10 @@ public class MainGui : Persistent<MainGui>
         _SecondRow = new List<string>();
         _Images = new List<string>();
         _Data = new LoadDataFile();
-        _TempGO = new GameObject();
+        _EmptySlotGO = new GameObject();
         _KeyboadKeys = new List<string>();
         // Room for 22 answer slots. This fixed size must cover the longest answer.
-        _InputToBeFilled = new bool[22];
+        _InputFilled = new bool[22];
         _PanelContainer = new List<GameObject>();
         _KeyBoardBtnInInputBox = new GameObject[22];
         _InitializeUserData();
@@ -648,12 +648,12 @@ public class MainGui : Persistent<MainGui>
 
     void _InitializeUserData()
     {
-        // Each of the 22 answer slots starts empty and points to the placeholder object _TempGO.
-        // Code compares against _TempGO to tell whether a slot holds a key.
+        // Each of the 22 answer slots starts empty and points to the placeholder object
+        // _EmptySlotGO. Code compares against _EmptySlotGO to tell whether a slot holds a key.
         for (int i = 0; i < 22; i++)
         {
-            _InputToBeFilled[i] = false;
-            _KeyBoardBtnInInputBox[i] = _TempGO;
+            _InputFilled[i] = false;
+            _KeyBoardBtnInInputBox[i] = _EmptySlotGO;
         }
 
         SolvedInfo.SetActive(false);
@@ -1493,8 +1493,8 @@ public class MainGui : Persistent<MainGui>
 
         for (int i = 0; i < 22; i++)
         {
-            _InputToBeFilled[i] = false;
-            _KeyBoardBtnInInputBox[i] = _TempGO;
+            _InputFilled[i] = false;
+            _KeyBoardBtnInInputBox[i] = _EmptySlotGO;
         }
 
         string lstrQuizText = _Data.GetLevelText(_CurrentQuiz);
@@ -1619,8 +1619,8 @@ public class MainGui : Persistent<MainGui>
             // Floor(-1.96+2)=0 and x=112 gives Floor(2.04+2)=4.
             index = (int)Math.Floor((obj.gameObject.transform.localPosition.x / _IBtnSpacing) + (_FirstRow.Count / 2));
             _ResetKeyPosition(obj);
-            _InputToBeFilled[index] = false;
-            _KeyBoardBtnInInputBox[index] = _TempGO;
+            _InputFilled[index] = false;
+            _KeyBoardBtnInInputBox[index] = _EmptySlotGO;
             InputBoxBtn[index].GetComponentInChildren<Text>().text = string.Empty;
             _CheckSolution();
         }
@@ -1630,8 +1630,8 @@ public class MainGui : Persistent<MainGui>
             // added to the index worked out from this row.
             index = (int)Math.Floor((obj.gameObject.transform.localPosition.x / _IBtnSpacing) + (_SecondRow.Count / 2)) + _FirstRow.Count;
             _ResetKeyPosition(obj);
-            _InputToBeFilled[index] = false;
-            _KeyBoardBtnInInputBox[index] = _TempGO;
+            _InputFilled[index] = false;
+            _KeyBoardBtnInInputBox[index] = _EmptySlotGO;
             InputBoxBtn[index].GetComponentInChildren<Text>().text = string.Empty;
             _CheckSolution();
         }
@@ -1642,13 +1642,13 @@ public class MainGui : Persistent<MainGui>
             for (int i = 0; i < _Solution.Count; i++)
             {
                 if (InputBoxBtn[i].activeSelf == false) ++i;
-                if (!_InputToBeFilled[i])
+                if (!_InputFilled[i])
                 {
                     obj.gameObject.transform.localPosition = InputBoxBtn[i].gameObject.transform.localPosition;
                     InputBoxBtn[i].GetComponentInChildren<Text>().text = obj.GetComponentInChildren<Text>().text;
                     obj.GetComponent<Animation>().Play("ScaleAnimationForward");
                     _KeyBoardBtnInInputBox[i] = obj;
-                    _InputToBeFilled[i] = true;
+                    _InputFilled[i] = true;
                     break;
                 }
             }
@@ -1659,7 +1659,7 @@ public class MainGui : Persistent<MainGui>
     public void RevealOneInputLetter()
     {
         Persistent<MusicManager>.Instance.PlayAudio(5);
-        bool lbNeutralAlreadySet = false;
+        bool lbLetterPlaced = false;
         if (_CoinBalance - _RevealKeysCharge < 0)
         {
             Persistent<Transitions>.Instance.VerticalTransitionForward(Persistent<GameObjects>.Instance.IAPPanel);
@@ -1695,8 +1695,8 @@ public class MainGui : Persistent<MainGui>
             _Indicator(_KeyBoardBtnInInputBox[j], "Normal");
             InputBoxBtn[j].GetComponentInChildren<Text>().text = string.Empty;
             _ResetKeyPosition(_KeyBoardBtnInInputBox[j]);
-            _KeyBoardBtnInInputBox[j] = _TempGO;
-            _InputToBeFilled[j] = false;
+            _KeyBoardBtnInInputBox[j] = _EmptySlotGO;
+            _InputFilled[j] = false;
         }
 
         // Handle output
@@ -1713,14 +1713,14 @@ public class MainGui : Persistent<MainGui>
                 InputBoxBtn[j].GetComponentInChildren<Text>().text = _Solution[j];
                 KeyBoardBtn[k].GetComponent<Animation>().Play("ScaleAnimationForward");
                 _KeyBoardBtnInInputBox[j] = KeyBoardBtn[k];
-                _InputToBeFilled[j] = true;
-                lbNeutralAlreadySet = true;
+                _InputFilled[j] = true;
+                lbLetterPlaced = true;
                 break;
             }
         }
 
         // if not found on keyboard then look in Input Box
-        if (lbNeutralAlreadySet == false)
+        if (lbLetterPlaced == false)
         {
             for (int k = 0; k < InputBoxBtn.Length; k++)
             {
@@ -1734,17 +1734,17 @@ public class MainGui : Persistent<MainGui>
                     _KeyBoardBtnInInputBox[k].GetComponent<Animation>().Play("ScaleAnimationForward");
                     InputBoxBtn[k].GetComponentInChildren<Text>().text = string.Empty;
                     _KeyBoardBtnInInputBox[j] = _KeyBoardBtnInInputBox[k];
-                    _KeyBoardBtnInInputBox[k] = _TempGO;
-                    _InputToBeFilled[j] = true;
-                    _InputToBeFilled[k] = false;
-                    lbNeutralAlreadySet = true;
+                    _KeyBoardBtnInInputBox[k] = _EmptySlotGO;
+                    _InputFilled[j] = true;
+                    _InputFilled[k] = false;
+                    lbLetterPlaced = true;
                     break;
                 }
             }
         }
 
         // Coins are only charged when a letter was actually placed.
-        if (lbNeutralAlreadySet)
+        if (lbLetterPlaced)
         {
             _UpdateCoins(_CoinBalance - _RevealKeysCharge);
         }
@@ -1773,8 +1773,8 @@ public class MainGui : Persistent<MainGui>
                     int index = (int)Math.Floor((KeyBoardBtn[i].gameObject.transform.localPosition.x / _IBtnSpacing)
                                         + (_FirstRow.Count / 2));
                     _ResetKeyPosition(KeyBoardBtn[i]);
-                    _InputToBeFilled[index] = false;
-                    _KeyBoardBtnInInputBox[index] = _TempGO;
+                    _InputFilled[index] = false;
+                    _KeyBoardBtnInInputBox[index] = _EmptySlotGO;
                     InputBoxBtn[index].GetComponentInChildren<Text>().text = string.Empty;
                 }
                 if (Mathf.Approximately(KeyBoardBtn[i].gameObject.transform.localPosition.y, (_InputBoxPosY - _OffsetPosY)))
@@ -1783,8 +1783,8 @@ public class MainGui : Persistent<MainGui>
                                             + (_SecondRow.Count / 2))
                                 + _FirstRow.Count;
                     _ResetKeyPosition(KeyBoardBtn[i]);
-                    _InputToBeFilled[index] = false;
-                    _KeyBoardBtnInInputBox[index] = _TempGO;
+                    _InputFilled[index] = false;
+                    _KeyBoardBtnInInputBox[index] = _EmptySlotGO;
                     InputBoxBtn[index].GetComponentInChildren<Text>().text = string.Empty;
                 }
                 KeyBoardBtn[i].SetActive(false);
@@ -1812,12 +1812,12 @@ public class MainGui : Persistent<MainGui>
         // keyboard.
         for (int i = 0; i < _KeyBoardBtnInInputBox.Length; i++)
         {
-            if (_KeyBoardBtnInInputBox[i] != _TempGO)
+            if (_KeyBoardBtnInInputBox[i] != _EmptySlotGO)
             {
                 InputBoxBtn[i].GetComponentInChildren<Text>().text = string.Empty;
                 _ResetKeyPosition(_KeyBoardBtnInInputBox[i]);
-                _KeyBoardBtnInInputBox[i] = _TempGO;
-                _InputToBeFilled[i] = false;
+                _KeyBoardBtnInInputBox[i] = _EmptySlotGO;
+                _InputFilled[i] = false;
             }
         }
         for (int i = 0; i < _Solution.Count; i++)
@@ -1839,7 +1839,7 @@ public class MainGui : Persistent<MainGui>
                     InputBoxBtn[i].GetComponentInChildren<Text>().text = _Solution[i];
                     KeyBoardBtn[j].GetComponent<Animation>().Play("ScaleAnimationForward");
                     _KeyBoardBtnInInputBox[i] = KeyBoardBtn[j];
-                    _InputToBeFilled[i] = true;
+                    _InputFilled[i] = true;
                     break;
                 }
             }
@@ -1859,43 +1859,43 @@ public class MainGui : Persistent<MainGui>
             _NormalButtonIndicator();
             return;
         }
-        int lAllwordMatched = 0;
-        int lAllWordFilled = 0;
-        int lWordNotFilled = 0;
+        int lSlotsFilled = 0;
+        int lSlotsMatched = 0;
+        int lSlotsWrong = 0;
 
         for (int i = 0; i < _Solution.Count; i++)
         {
             // A hidden slot is counted as matched and filled, and the index is moved past it.
             if (InputBoxBtn[i].activeSelf == false)
             {
-                ++lAllwordMatched;
-                ++lAllWordFilled;
+                ++lSlotsFilled;
+                ++lSlotsMatched;
                 ++i;
             }
                 
             if (InputBoxBtn[i].GetComponentInChildren<Text>().text == _Solution[i])
             {
-                ++lAllwordMatched;
-                ++lAllWordFilled;
+                ++lSlotsFilled;
+                ++lSlotsMatched;
             }
             else if (InputBoxBtn[i].GetComponentInChildren<Text>().text != string.Empty)
             {
-                ++lAllwordMatched;
-                ++lWordNotFilled;
+                ++lSlotsFilled;
+                ++lSlotsWrong;
             }
         }
 
         // All slots hold their right letter. _UIUpdateInProgress keeps the solve sequence from
         // being started twice while it is still running.
-        if (lAllWordFilled == _Solution.Count && !_UIUpdateInProgress)
+        if (lSlotsMatched == _Solution.Count && !_UIUpdateInProgress)
         {
             StartCoroutine("UpdateUI");
         }
-        else if (lWordNotFilled > 0 && lAllwordMatched == _Solution.Count)
+        else if (lSlotsWrong > 0 && lSlotsFilled == _Solution.Count)
         {
             _WrongButtonIndicator();
         }
-        else if (lAllWordFilled < _Solution.Count && !_UIUpdateInProgress)
+        else if (lSlotsMatched < _Solution.Count && !_UIUpdateInProgress)
         {
             _NormalButtonIndicator();
         }
@@ -1937,7 +1937,7 @@ public class MainGui : Persistent<MainGui>
         }
         for (int i = 0; i < _KeyBoardBtnInInputBox.Length; i++)
         {
-            if (_KeyBoardBtnInInputBox[i] != _TempGO)
+            if (_KeyBoardBtnInInputBox[i] != _EmptySlotGO)
             {
                 _Indicator(_KeyBoardBtnInInputBox[i], "Wrong");
             }
@@ -1950,7 +1950,7 @@ public class MainGui : Persistent<MainGui>
         _KeyboardActive = false;
         for (int i = 0; i < _KeyBoardBtnInInputBox.Length; i++)
         {
-            if (_KeyBoardBtnInInputBox[i] != _TempGO)
+            if (_KeyBoardBtnInInputBox[i] != _EmptySlotGO)
             {
                 _Indicator(_KeyBoardBtnInInputBox[i], "Correct");
             }
@@ -1979,7 +1979,7 @@ public class MainGui : Persistent<MainGui>
         _KeyboardActive = true;
         for (int i = 0; i < _KeyBoardBtnInInputBox.Length; i++)
         {
-            if (_KeyBoardBtnInInputBox[i] == _TempGO) continue;
+            if (_KeyBoardBtnInInputBox[i] == _EmptySlotGO) continue;
         }
     }
 
@@ -2038,7 +2038,7 @@ public class MainGui : Persistent<MainGui>
     {
         for (int i = 0; i < _KeyBoardBtnInInputBox.Length; i++)
         {
-            if (_KeyBoardBtnInInputBox[i] != _TempGO)
+            if (_KeyBoardBtnInInputBox[i] != _EmptySlotGO)
             {
                 // Sends every key placed in an answer slot back home and undoes the 0.9 scale set
                 // when the puzzle was solved, before showing every key and slot again.
