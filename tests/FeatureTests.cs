@@ -6,11 +6,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of the jobs list, run from the start's scene as a player would.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each thing the game does, run from the start's scene as a player would.</summary>
+public class FeatureTests : GameTest
 {
     [Fact]
-    public void Job01_LaunchStoresDefaultsAndShowsTheSavedState()
+    public void LaunchStoresDefaultsAndShowsTheSavedState()
     {
         Assert.Equal("0", TextOf(O.CoinText[0]));
         Assert.Equal("sound on", SpriteOf(O.MainPanel.transform.FindChild("AudioButton").FindChild("AudioIcon")));
@@ -22,7 +22,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_PlayBuildsTheSavedQuiz()
+    public void PlayBuildsTheSavedQuiz()
     {
         Do("tap Play");
         Assert.Equal("LEVEL 1", TextOf(O.LevelIndex_txt));
@@ -41,7 +41,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_KeysFillTheBoxesAndTheRightAnswerSolves()
+    public void KeysFillTheBoxesAndTheRightAnswerSolves()
     {
         PlayPastTutorial();
         var boxes = InputKeyboardHandler.Instance.inputGo;
@@ -65,7 +65,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_BothNextButtonsBuildTheFollowingQuiz()
+    public void BothNextButtonsBuildTheFollowingQuiz()
     {
         PlayPastTutorial();
         for (int i = 0; i < 3; i++) SolveAndNext();
@@ -77,7 +77,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_RevealPlacesARightLetterThatComesBackOnReplay()
+    public void RevealPlacesARightLetterThatComesBackOnReplay()
     {
         PlayPastTutorial();
         Do("tap Reveal", "tap Yes");
@@ -100,7 +100,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_RemoveHidesTheKeysThatAreNotInTheAnswer()
+    public void RemoveHidesTheKeysThatAreNotInTheAnswer()
     {
         PlayPastTutorial();
         PrefabClass stray = TapFirstKey(InputKeyboardHandler.Instance.keyboardGO.Select(k => k.nativecharacter[0]).First(c => !Answer.Contains(c)));
@@ -115,7 +115,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_SolveFillsTheAnswerAndSolves()
+    public void SolveFillsTheAnswerAndSolves()
     {
         PlayPastTutorial();
         Do("tap Solve", "tap Yes", "wait 2");
@@ -125,7 +125,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_LeavingSavesAndYesQuits()
+    public void LeavingSavesAndYesQuits()
     {
         PlayPastTutorial();
         SolveAndNext();
@@ -142,7 +142,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_PauseSaves()
+    public void PauseSaves()
     {
         PlayPastTutorial();
         SolveAndNext();
@@ -154,7 +154,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_TheStartSavesWhenItStops()
+    public void TheStartSavesWhenItStops()
     {
         TextReader input = Console.In;
         TextWriter output = Console.Out;
@@ -175,7 +175,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_Settings()
+    public void SettingsSwitchSoundAndVibrationAndOpenEachPage()
     {
         Do("tap AudioButton");
         Assert.Equal("sound off", SpriteOf(O.MainPanel.transform.FindChild("AudioButton").FindChild("AudioIcon")));
@@ -194,7 +194,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_TutorialPagesAndTheWelcomeGiftOnce()
+    public void TutorialPagesAndTheWelcomeGiftOnce()
     {
         Do("tap Play", "tap Next", "tap Next");
         Do("tap TutorialPrevBtn", "tap TutorialPrevBtn");
@@ -208,7 +208,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_ResetKeepsCoinsTutorialAndRewards()
+    public void ResetKeepsCoinsTutorialAndRewards()
     {
         PlayPastTutorial();
         SolveAndNext();
@@ -224,7 +224,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_TheShopCreditsOnlyWhatIsPaid()
+    public void TheShopCreditsOnlyWhatIsPaid()
     {
         Do("tap BuyCoins", "tap Pack1", "wait 1");
         Assert.Equal(0, Coins);
@@ -242,7 +242,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_FreeCoinsOnceAndTheVideoCooldown()
+    public void FreeCoinsOnceAndTheVideoCooldown()
     {
         Do("tap FreeCoins", "tap FreeHintsLikeUsFacebook", "tap Ok", "tap FreeHintsLikeUsFacebook");
         Do("tap FreeHintsFollowUsGPlus", "tap Ok", "tap FreeHintsRateUs", "tap Ok", "tap FreeHintsRateUs", "tap Ok");
@@ -262,7 +262,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_OtherGamesAndTheInstallRewardOnce()
+    public void OtherGamesAndTheInstallRewardOnce()
     {
         Do("tap MoreGames", "tap MoreGamesPack1");
         Assert.True(Logged("open url: https://store.example.com/developer") && Logged("open url: https://play.google.com/store/apps/details?id="));
@@ -280,7 +280,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_PosterOpensLargeAndCloses()
+    public void PosterOpensLargeAndCloses()
     {
         PlayPastTutorial();
         Do("tap Poster_img");
@@ -293,46 +293,46 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_FpsIsLoggedEveryHalfSecond()
+    public void FpsIsLoggedEveryHalfSecond()
     {
         Do("wait 1");
         Assert.Equal(2, EngineHost.Log.Count(l => l == "FPS-:50.00 FPS"));
     }
 
     [Fact]
-    public void Job17_ProgressBarFillsAtFivePercentASecond()
+    public void ProgressBarFillsAtFivePercentASecond()
     {
         Do("wait 10");
         Assert.Equal("gui: box 20,40 60x20 empty; box 20,40 30x20 full", EngineHost.Log.Last(l => l.StartsWith("gui:")));
     }
 
     [Fact]
-    public void Job18_TheLevelFileToolWritesWhatTheConstructorReadsBack()
+    public void TheLevelFileToolWritesWhatTheConstructorReadsBack()
     {
         string resources = Path.Combine(AppContext.BaseDirectory, "Resources");
         string home = Environment.GetEnvironmentVariable("HOME");
         Directory.CreateDirectory(Path.Combine(Dir, "Desktop"));
-        File.WriteAllText(Path.Combine(resources, "job18source.xml"), "<levels><level><quiz>RED FOX</quiz></level></levels>");
+        File.WriteAllText(Path.Combine(resources, "levelfilesource.xml"), "<levels><level><quiz>RED FOX</quiz></level></levels>");
         try
         {
             Environment.SetEnvironmentVariable("HOME", Dir);
             LoadDataFile tool = new LoadDataFile();
-            tool.EncriptFile("job18", "job18source");
-            Assert.DoesNotContain("RED FOX", File.ReadAllText(Path.Combine(Dir, "Desktop", "job18.xml")));
-            File.Copy(Path.Combine(Dir, "Desktop", "job18.xml"), Path.Combine(resources, "job18copy.xml"));
-            typeof(LoadDataFile).GetMethod("DecriptLevelFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool, new object[] { "job18copy" });
+            tool.EncriptFile("levelfile", "levelfilesource");
+            Assert.DoesNotContain("RED FOX", File.ReadAllText(Path.Combine(Dir, "Desktop", "levelfile.xml")));
+            File.Copy(Path.Combine(Dir, "Desktop", "levelfile.xml"), Path.Combine(resources, "levelfilecopy.xml"));
+            typeof(LoadDataFile).GetMethod("DecriptLevelFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool, new object[] { "levelfilecopy" });
             Assert.Equal("RED FOX", tool.GetLevelQuizText(1, 1));
         }
         finally
         {
             Environment.SetEnvironmentVariable("HOME", home);
-            File.Delete(Path.Combine(resources, "job18source.xml"));
-            File.Delete(Path.Combine(resources, "job18copy.xml"));
+            File.Delete(Path.Combine(resources, "levelfilesource.xml"));
+            File.Delete(Path.Combine(resources, "levelfilecopy.xml"));
         }
     }
 
     [Fact]
-    public void Job19_KeySizesFollowTheScreenWidth()
+    public void KeySizesFollowTheScreenWidth()
     {
         new DynamicButtonResize().setKeyBtnwidth();
         Assert.Equal(60.75f, CustomButton_Data.keybordKeyWidth);
@@ -344,7 +344,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_GameDataKeepsValuesWithTheirDefaults()
+    public void GameDataKeepsValuesWithTheirDefaults()
     {
         GameData data = GameData.Instance;
         data.SetScore(25, Salt);
