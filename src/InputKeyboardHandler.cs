@@ -333,17 +333,13 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         inputRows = new List<string>();
         randomcharlist = new List<string>();
         // marks is fixed at 30 slots, so answers longer than 30 letters overflow it.
-        WordcharArray = new char[CustomButton_Data.MAX_KEYBOARD_LENGTH];
-        randomcharlist = new List<string>();
         marks = new string[30];
 
         // Strips the reveal pattern the same way as the answer, so pattern index k refers to input
         // box k.
         xmldefault_reveal = String.Join(string.Empty, xmldefault_reveal.Split(' ', '#'));
        
-        str_param = str_param.ToUpper();
- 
-        words = str_param;
+        words = str_param.ToUpper();
         // Spaces and '#' are stripped so that letter k of realword lines up with input box k.
         // arrangeRow skips spaces when it creates boxes, so both count only letters.
         tempstring = realword = fullword = String.Join(string.Empty, words.Split(' ', '#'));
@@ -437,7 +433,6 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
         }
         randomcharlist = null;
         WordcharArray = null;
-        randomcharlist = null;
 
         this.tempstring = this.realword = this.words = null;
         startX = startY = 0f;
