@@ -13,7 +13,7 @@ public class LoadDataFile
 	private XmlNode _LevelRootNode;
 	private XmlNode _HintRootNode;
 	
-	private TextAsset _XMLString;
+	private TextAsset _XMLAsset;
 	
 	private string _FilePath;
 	
@@ -78,9 +78,9 @@ public class LoadDataFile
 		Debug.Log( _FilePath);
 		
 		//level text
-		_XMLString = Resources.Load(strSourceFileName) as TextAsset;
+		_XMLAsset = Resources.Load(strSourceFileName) as TextAsset;
 		
-		string Encriptedstring = codec.Encrypt(_XMLString.ToString(),_Key);
+		string Encriptedstring = codec.Encrypt(_XMLAsset.ToString(),_Key);
 
 		_RootNode.InnerText = Encriptedstring;
 
@@ -102,9 +102,9 @@ public class LoadDataFile
 		
 		_Key = "ENCRYPTION_KEY_PLACEHOLDER";
 		
-		_XMLString = Resources.Load(_strLevelFileName) as TextAsset;
+		_XMLAsset = Resources.Load(_strLevelFileName) as TextAsset;
 		// LoadXml replaces the declaration and root built above with the resource's content.
-		_xmlDoc.LoadXml(_XMLString.ToString());	
+		_xmlDoc.LoadXml(_XMLAsset.ToString());	
 
 	 	// Index 1 assumes the file begins with an XML declaration, so the root element is the
 	 	// second child.
@@ -132,8 +132,8 @@ public class LoadDataFile
 		
 		_Key = "ENCRYPTION_KEY_PLACEHOLDER";
 		
-		_XMLString = Resources.Load("khhbsadfjzbv") as TextAsset;
-		_xmlDoc.LoadXml(_XMLString.ToString());	
+		_XMLAsset = Resources.Load("khhbsadfjzbv") as TextAsset;
+		_xmlDoc.LoadXml(_XMLAsset.ToString());	
 		
 	 	_LevelRootNode = _xmlDoc.ChildNodes.Item(1);
 
