@@ -253,7 +253,7 @@ public class InputKeyboardHandler : Persistent<InputKeyboardHandler>
     float getStartX(int len, bool even, float gapx) {
 
         float temp = 0;
-        if (even) { // even
+        if (even) {
             temp = -1 * ((gapx / 2) +
                                               ((len / 2) * btnwidth) +
                                               ((((len / 2) - 1) * (gapx))));
